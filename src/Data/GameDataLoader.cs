@@ -32,11 +32,11 @@ namespace Data
 
             try
             {
-                if (!File.Exists(Application.persistentDataPath + "\\save.xml"))
+                if (!File.Exists(Application.persistentDataPath + "/save.xml"))
                     return null;
 
                 XmlSerializer serializer = new XmlSerializer(typeof(GameData));
-                FileStream fileStream = new FileStream(Application.persistentDataPath + "\\save.xml", FileMode.Open);
+                FileStream fileStream = new FileStream(Application.persistentDataPath + "/save.xml", FileMode.Open);
 
                 if (fileStream == null)
                     return null;
