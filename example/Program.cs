@@ -201,8 +201,9 @@ static class Program
 				+ $" flags [{string.Join(",", animator.m_arBools.Where(b => b.Value).Select(b => b.Key))}] triggers [{strTriggers}]"
 				+ $" lives {lives.text} (font {lives.fontSize}) bullets {Find<Bullet>().Count}";
 		}
-		if (Find<LevelElement>().Count > 0)
-			return string.Join(" ", Find<LevelElement>().Select(tile => tile.m_levelId + ":"
+		var arTiles = Find<LevelElement>();
+		if (arTiles.Count > 0)
+			return string.Join(" ", arTiles.Select(tile => tile.m_levelId + ":"
 				+ (tile.m_complite.gameObject.activeSelf ? "completed" + new string('*', tile.m_arStars.Count(s => s.color.Equals(Color.white)))
 				: tile.m_active.gameObject.activeSelf ? "open" : "closed")));
 		return $"{Find<StartScreen>()[0].m_soundText.text} (listener {(AudioListener.pause ? "paused" : "playing")}, volume {AudioListener.volume})";
