@@ -102,7 +102,7 @@ public AudioSource m_soundWalk;
 
 		if ((m_enamyLayer.value & (1 << collision.collider.gameObject.layer)) != 0)
 		{
-			Transform effect = Instantiate(m_dethEffect, collision.contacts[0].point, Quaternion.identity) as Transform;
+			Transform effect = Instantiate(m_dethEffect, collision.contacts[0].point, Quaternion.identity);
 			effect.GetComponent<Animator>().SetTrigger("death");
 			Destroy(effect.gameObject, 60.0f);
 
@@ -254,7 +254,7 @@ public AudioSource m_soundWalk;
 		yield return new WaitForSeconds(0.3f);
 
 		// Вытаскиваение патрона
-		Bullet bullet = Instantiate(m_arWeapons[m_iCurrentWeapon], m_weaponPivot.position, m_weaponPivot.rotation) as Bullet;
+		Bullet bullet = Instantiate(m_arWeapons[m_iCurrentWeapon], m_weaponPivot.position, m_weaponPivot.rotation);
 		bullet.OnShoot(m_view.localScale.x > 0);
 	}
 

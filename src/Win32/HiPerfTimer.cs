@@ -49,7 +49,7 @@ class HiPerfTimer
         get
         {
             QueryPerformanceCounter(out stopTime);
-            return (double)(stopTime - startTime) / (double)freq;
+            return (double)(stopTime - startTime) / freq;
         }
     }
 }
