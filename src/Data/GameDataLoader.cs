@@ -22,9 +22,7 @@ namespace Data
 
                     using (StringReader reader = new StringReader(XMLString))
                     {
-                        gameData = (GameData)serializer.Deserialize(reader);
-
-                        return gameData;
+                        return (GameData)serializer.Deserialize(reader);
                     }
                 }
             }
